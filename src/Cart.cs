@@ -21,6 +21,7 @@ public class Cart : System.Windows.Forms.Form
 	}
 	public Cart(Form1 store)
 	{
+		InitBlock();
 		InitializeComponent();
 		this.store = store;
 		// Double-clicking a title acts like pressing Remove.

@@ -20,6 +20,8 @@ public class Form1 : System.Windows.Forms.Form
 		// constructor.
 		userCart = new Cart(this);
 		components = new System.ComponentModel.Container();
+		// The cart is disposed with this form's components, so it ends with the store form.
+		components.Add(userCart);
 	}
 	public Form1()
 	{
