@@ -98,6 +98,9 @@ public class Form1 : System.Windows.Forms.Form
 			// String.Empty.
 			while (rs.Read())
 				books.Add(System.Convert.ToString(rs["Title"]));
+			rs.Close();
+			myAccessConn.Close();
+			SupportClass.TransactionManager.manager.Remove(conn);
 				
 			// Clearing first means a repeated call replaces the list instead of appending to it.
 			listBox1.Items.Clear();

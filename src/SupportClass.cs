@@ -103,21 +103,29 @@ public class SupportClass
 			
 			public void Commit(System.Data.OleDb.OleDbConnection connection)
 			{
-				// Acts only for a registered connection with AutoCommit true. Otherwise the call
-				// does nothing.
-				if ((this[connection] != null) && ((ConnectionProperties) this[connection]).AutoCommit)
+				// Acts only for a registered connection with AutoCommit false and a transaction, and
+				// then begins the next transaction. Otherwise the call does nothing.
+				if ((this[connection] != null) && !((ConnectionProperties) this[connection]).AutoCommit)
 				{
 					OleDbTransaction tr = ((ConnectionProperties) this[connection]).Transaction;
-					tr.Commit();
+					if (tr != null)
+					{
+						tr.Commit();
+						SetAutoCommit(connection, false);
+					}
 				}
 			}
 			
 			public void RollBack(System.Data.OleDb.OleDbConnection connection)
 			{
-				if ((this[connection] != null) && ((ConnectionProperties) this[connection]).AutoCommit)
+				if ((this[connection] != null) && !((ConnectionProperties) this[connection]).AutoCommit)
 				{
 					OleDbTransaction tr = ((ConnectionProperties) this[connection]).Transaction;
-					tr.Rollback();
+					if (tr != null)
+					{
+						tr.Rollback();
+						SetAutoCommit(connection, false);
+					}
 				}
 			}
 			
@@ -137,6 +145,7 @@ public class SupportClass
 							tr = connection.BeginTransaction();
 						else
 							tr = connection.BeginTransaction(props.TransactionLevel);
+						props.Transaction = tr;
 					}
 				}
 				else
@@ -145,8 +154,8 @@ public class SupportClass
 					ConnectionProperties props = new ConnectionProperties();
 					props.AutoCommit = boolean;
 					props.TransactionLevel = default(System.Data.IsolationLevel);
-					// For a new entry, a transaction begins only when AutoCommit is turned on.
-					if (boolean)
+					// For a new entry, a transaction begins only when AutoCommit is turned off.
+					if (!boolean)
 						props.Transaction = connection.BeginTransaction();
 					Add(connection,props);
 				}

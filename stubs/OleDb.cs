@@ -21,6 +21,11 @@ namespace System.Data.OleDb
 			connection.Open();
 		}
 		
+		public void Close()
+		{
+			connection.Close();
+		}
+		
 		public OleDbCommand CreateCommand()
 		{
 			OleDbCommand command = new OleDbCommand();
@@ -72,6 +77,11 @@ namespace System.Data.OleDb
 		public bool Read()
 		{
 			return reader.Read();
+		}
+		
+		public void Close()
+		{
+			reader.Close();
 		}
 		
 		public System.Object this[System.String name]

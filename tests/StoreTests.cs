@@ -236,24 +236,33 @@ public class StoreTests : IDisposable
 	{
 		MakeBooks();
 		SupportClass.TransactionManager.ConnectionHashTable manager = SupportClass.TransactionManager.manager;
+		// Manual mode set on a new connection begins a transaction; RollBack undoes it and begins
+		// the next one, which Commit keeps.
 		System.Data.OleDb.OleDbConnection rolledBack = Open();
 		Assert.False(manager.GetAutoCommit(rolledBack));
-		manager.SetAutoCommit(rolledBack, true);
+		manager.SetAutoCommit(rolledBack, false);
 		System.Data.OleDb.OleDbCommand statement = manager.CreateStatement(rolledBack);
 		statement.CommandText = "INSERT INTO Titles VALUES ('Lost')";
 		statement.ExecuteReader();
-		manager.PrepareStatement(rolledBack, "INSERT INTO Titles VALUES ('Lost too')").ExecuteReader();
 		manager.RollBack(rolledBack);
+		manager.PrepareStatement(rolledBack, "INSERT INTO Titles VALUES ('Kept')").ExecuteReader();
+		manager.Commit(rolledBack);
+		rolledBack.Close();
 
+		// Manual mode set on a registered connection: Commit keeps what ran since and begins the
+		// next transaction, which RollBack undoes.
 		System.Data.OleDb.OleDbConnection committed = Open();
 		manager.SetAutoCommit(committed, true);
-		manager.PrepareStatement(committed, "INSERT INTO Titles VALUES ('Kept')").ExecuteReader();
+		manager.SetAutoCommit(committed, false);
+		manager.PrepareStatement(committed, "INSERT INTO Titles VALUES ('Kept too')").ExecuteReader();
 		manager.Commit(committed);
+		manager.PrepareStatement(committed, "INSERT INTO Titles VALUES ('Lost too')").ExecuteReader();
+		manager.RollBack(committed);
 		Assert.Equal(2, manager.GetTransactionIsolation(committed));
 		manager.SetTransactionIsolation(committed, (int) System.Data.IsolationLevel.Serializable);
 		Assert.Equal((int) System.Data.IsolationLevel.Serializable, manager.GetTransactionIsolation(committed));
 
 		using (Form1 store = new Form1())
-			Assert.Equal(new[] { "Kept" }, Titles(store.listBox1));
+			Assert.Equal(new[] { "Kept", "Kept too" }, Titles(store.listBox1));
 	}
 }
