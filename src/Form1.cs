@@ -86,10 +86,9 @@ public class Form1 : System.Windows.Forms.Form
 			OleDbConnection myAccessConn = new OleDbConnection(connectionString);
 			myAccessConn.Open();
 
-			System.Data.OleDb.OleDbConnection conn = myAccessConn;
 			// On a connection not yet registered, this registers it with AutoCommit off and no
 			// transaction, so the command runs without one.
-			OleDbCommand stmt = SupportClass.TransactionManager.manager.CreateStatement(conn);
+			OleDbCommand stmt = SupportClass.TransactionManager.manager.CreateStatement(myAccessConn);
 
 			stmt.CommandText = dataString;
 			OleDbDataReader rs = stmt.ExecuteReader();
@@ -100,7 +99,7 @@ public class Form1 : System.Windows.Forms.Form
 				books.Add(System.Convert.ToString(rs["Title"]));
 			rs.Close();
 			myAccessConn.Close();
-			SupportClass.TransactionManager.manager.Remove(conn);
+			SupportClass.TransactionManager.manager.Remove(myAccessConn);
 				
 			// Clearing first means a repeated call replaces the list instead of appending to it.
 			listBox1.Items.Clear();
