@@ -78,7 +78,7 @@ public class SupportClass
 		{
 			public System.Data.OleDb.OleDbCommand CreateStatement(System.Data.OleDb.OleDbConnection connection)
 			{
-				System.Data.OleDb.OleDbCommand ds = connection.CreateCommand();
+				System.Data.OleDb.OleDbCommand command = connection.CreateCommand();
 				// For a registered connection, the command joins whatever transaction was stored
 				// for it.
 				if (this[connection] != null)
@@ -86,7 +86,7 @@ public class SupportClass
 					ConnectionProperties props = (ConnectionProperties) this[connection];
 					OleDbTransaction tr = props.Transaction;
 					
-					ds.Transaction = tr;
+					command.Transaction = tr;
 				}
 				else
 				{
@@ -95,10 +95,10 @@ public class SupportClass
 					ConnectionProperties props = new ConnectionProperties();
 					props.AutoCommit = false;
 					props.TransactionLevel = default(System.Data.IsolationLevel);
-					ds.Transaction = props.Transaction;
+					command.Transaction = props.Transaction;
 					Add(connection,props);
 				}
-				return ds;
+				return command;
 			}
 			
 			public void Commit(System.Data.OleDb.OleDbConnection connection)
@@ -129,15 +129,15 @@ public class SupportClass
 				}
 			}
 			
-			public void SetAutoCommit(System.Data.OleDb.OleDbConnection connection, bool boolean)
+			public void SetAutoCommit(System.Data.OleDb.OleDbConnection connection, bool autoCommit)
 			{
 				if (this[connection] != null)
 				{
 					ConnectionProperties props = (ConnectionProperties) this[connection];
-					props.AutoCommit = boolean;
+					props.AutoCommit = autoCommit;
 					// Turning AutoCommit off begins a transaction at the stored level, or at the
 					// provider default when no level was set.
-					if (!boolean)
+					if (!autoCommit)
 					{
 						System.Data.OleDb.OleDbTransaction tr = props.Transaction;
 						// Checks if the Ole connection has a programmer-requested transaction level
@@ -152,10 +152,10 @@ public class SupportClass
 				{
 					// Defaults to the previous behavior for compatibility with old code, singlethreaded access
 					ConnectionProperties props = new ConnectionProperties();
-					props.AutoCommit = boolean;
+					props.AutoCommit = autoCommit;
 					props.TransactionLevel = default(System.Data.IsolationLevel);
 					// For a new entry, a transaction begins only when AutoCommit is turned off.
-					if (!boolean)
+					if (!autoCommit)
 						props.Transaction = connection.BeginTransaction();
 					Add(connection,props);
 				}
@@ -174,16 +174,16 @@ public class SupportClass
 			/// </summary>
 			public System.Data.OleDb.OleDbCommand PrepareStatement(System.Data.OleDb.OleDbConnection connection, System.String sql)
 			{
-				System.Data.OleDb.OleDbCommand os = CreateStatement(connection);
-				os.CommandText = sql;
-				return os;				
+				System.Data.OleDb.OleDbCommand command = CreateStatement(connection);
+				command.CommandText = sql;
+				return command;				
 			}
 			
 			public System.Data.OleDb.OleDbCommand PrepareCall(System.Data.OleDb.OleDbConnection connection, System.String sql)
 			{
-				System.Data.OleDb.OleDbCommand os = CreateStatement(connection);
-				os.CommandText = sql;
-				return os;
+				System.Data.OleDb.OleDbCommand command = CreateStatement(connection);
+				command.CommandText = sql;
+				return command;
 			}
 
 			// Used to know how to configure the OleDbTransaction (Different transactions may have been configured for the same connection)
