@@ -16,8 +16,7 @@ public class SupportClass
 		if (italic) fs = fs | FontStyle.Italic;
 		if (underline) fs = fs | FontStyle.Underline;
 		if (strikeOut) fs = fs | FontStyle.Strikeout;
-		System.Drawing.Font font = new System.Drawing.Font(FontFamily.GenericSansSerif, size, fs, graphicsUnit);
-		return font;
+		return new System.Drawing.Font(FontFamily.GenericSansSerif, size, fs, graphicsUnit);
 	}
 	
 	public static System.Drawing.Font Font(System.Drawing.FontStyle fontStyle, bool italic, bool underline, bool strikeOut, float size, System.Drawing.GraphicsUnit graphicsUnit, System.String fontName)
@@ -26,8 +25,7 @@ public class SupportClass
 		if (italic) fs = fs | FontStyle.Italic;
 		if (underline) fs = fs | FontStyle.Underline;
 		if (strikeOut) fs = fs | FontStyle.Strikeout;
-		System.Drawing.Font font = new System.Drawing.Font(fontName, size, fs, graphicsUnit);
-		return font;
+		return new System.Drawing.Font(fontName, size, fs, graphicsUnit);
 	}
 
     public static System.Drawing.Font Font(System.Drawing.FontStyle fontStyle, bool italic, bool underline, bool strikeOut, System.Drawing.Font baseFont) 
@@ -36,8 +34,7 @@ public class SupportClass
 		if (italic) fs = fs | FontStyle.Italic;
 		if (underline) fs = fs | FontStyle.Underline;
 		if (strikeOut) fs = fs | FontStyle.Strikeout;
-        System.Drawing.Font font = new System.Drawing.Font(baseFont, fs);
-        return font;
+        return new System.Drawing.Font(baseFont, fs);
     }
 	
 	/// <summary>
@@ -84,9 +81,7 @@ public class SupportClass
 				if (this[connection] != null)
 				{
 					ConnectionProperties props = (ConnectionProperties) this[connection];
-					OleDbTransaction tr = props.Transaction;
-					
-					command.Transaction = tr;
+					command.Transaction = props.Transaction;
 				}
 				else
 				{
@@ -139,13 +134,11 @@ public class SupportClass
 					// provider default when no level was set.
 					if (!autoCommit)
 					{
-						System.Data.OleDb.OleDbTransaction tr = props.Transaction;
 						// Checks if the Ole connection has a programmer-requested transaction level
 						if (props.TransactionLevel == default(System.Data.IsolationLevel))
-							tr = connection.BeginTransaction();
+							props.Transaction = connection.BeginTransaction();
 						else
-							tr = connection.BeginTransaction(props.TransactionLevel);
-						props.Transaction = tr;
+							props.Transaction = connection.BeginTransaction(props.TransactionLevel);
 					}
 				}
 				else
