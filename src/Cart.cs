@@ -92,12 +92,12 @@ public class Cart : System.Windows.Forms.Form
 		// 
 		// Cart
 		// 
-		this.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(192)), ((System.Byte)(128)));
+		this.BackColor = System.Drawing.Color.FromArgb(255, 192, 128);
 		this.ForeColor = System.Drawing.Color.DarkGray;
 		this.Text = "Cart";
 		this.AutoScaleBaseSize = new System.Drawing.Size(6, 16);
 		this.ClientSize = new System.Drawing.Size(669, 341);
-		this.listBox1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(192)), ((System.Byte)(128)));
+		this.listBox1.BackColor = System.Drawing.Color.FromArgb(255, 192, 128);
 		this.listBox1.Font = new System.Drawing.Font("MS Shell Dlg", 12F ,System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
 		this.listBox1.Location = new System.Drawing.Point(8, 8);
 		this.listBox1.Size = new System.Drawing.Size(656, 277);
